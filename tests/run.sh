@@ -3,9 +3,9 @@
 cd "$(dirname "$0")/.."
 dotnet build -nologo -v q || exit 1
 ./start.sh || exit 1
-mysql webadmin <<'SQL'
-DELETE FROM PledgeNSDLResponse WHERE sBrokerOrderNo LIKE 'TEST%';
-DELETE FROM PledgeErrorCodes WHERE sErrorCode IN ('T11', 'TE1');
+cleanup="DELETE FROM PledgeNSDLResponse WHERE sBrokerOrderNo LIKE 'TEST%'; DELETE FROM PledgeErrorCodes WHERE sErrorCode IN ('T11', 'TE1');"
+mysql webadmin <<SQL
+$cleanup
 INSERT INTO PledgeNSDLResponse VALUES
     ('TEST1', 'INE000T01011', 'Success', '6', NULL), ('TEST1', 'INE000T01012', 'Success', 'T11', 'TE1'),
     ('TEST1', 'INE000T01013', 'Failure', 'T11', NULL), ('TEST1', 'INE000T01014', 'Failure', 'T99', NULL),
@@ -43,6 +43,6 @@ page=$(post -d msgcode=PledgeRespDisplay -d response=)
 check "an empty response shows Response timeout" '<div id="dvrespstatus">Response timeout</div>' "$page"
 check "an empty response hides the OK button" '<div id="dvSubmitButton" style="display:none;">' "$page"
 
-mysql webadmin -e "DELETE FROM PledgeNSDLResponse WHERE sBrokerOrderNo LIKE 'TEST%'; DELETE FROM PledgeErrorCodes WHERE sErrorCode IN ('T11', 'TE1');"
+mysql webadmin -e "$cleanup"
 echo "$pass passed, $fail failed"
 [ $fail -eq 0 ]
