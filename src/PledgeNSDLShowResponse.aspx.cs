@@ -150,6 +150,7 @@ public class PledgeNSDLShowResponse : BasePageUI
         catch (Exception ex)
         {
             response = "Failure";
+            dvrespstatus.InnerText = response;
             ErrorLog.WriteLog("PledgeNSDLShowResponse.aspx", "EDIS NSDL Response Exception: ", ex.Message.ToString());
 
         }
