@@ -179,12 +179,12 @@ public class PledgeNSDLShowResponse : BasePageUI
     /// <returns>return the response</returns>
     private string checkPledgeNSDLResponse(string sBrokerOrderNo, int nTriesCount)
     {
-        string sResponse1 = string.Empty;
+        string sPledgeResponse = string.Empty;
 
         try
         {
             Database db = DatabaseFactory.CreateDatabase(GenericConfigManager.WEBADMIN_CONN_STRING);
-            int sResponseInt = Convert.ToInt32(ConfigManager.PLEDGE_RESP_RETRY_TRIES);
+            int nRetryTries = Convert.ToInt32(ConfigManager.PLEDGE_RESP_RETRY_TRIES);
             ErrorLog.WriteLog("PledgeNSDLShowResponse.aspx", "Tries Count: ", nTriesCount.ToString());
             if (sBrokerOrderNo != "")
             {
@@ -193,22 +193,22 @@ public class PledgeNSDLShowResponse : BasePageUI
                 {
                     if (dsPledgeNSDLResp.Tables[0].AsEnumerable().Where(x => (x.Field<string>("sStatus").ToUpper() == "Success".ToUpper())).Count() > 0)
                     {
-                        if (sResponseInt - 5 == nTriesCount)
+                        if (nRetryTries - 5 == nTriesCount)
                         {
-                            sResponse1 = JsonConvert.SerializeObject(dsPledgeNSDLResp.Tables[0]);
-                            ErrorLog.WriteLog("PledgeNSDLShowResponse.aspx", "PledgeRespCheck:", "last tries " + sResponse1);
+                            sPledgeResponse = JsonConvert.SerializeObject(dsPledgeNSDLResp.Tables[0]);
+                            ErrorLog.WriteLog("PledgeNSDLShowResponse.aspx", "PledgeRespCheck:", "last tries " + sPledgeResponse);
                         }
                         else if (dsPledgeNSDLResp.Tables[0].AsEnumerable().Where(x => (x.Field<string>("sISINPSNStatus") == "6")).Count() > 0)
                         {
-                            sResponse1 = JsonConvert.SerializeObject(dsPledgeNSDLResp.Tables[0]);
-                            ErrorLog.WriteLog("PledgeNSDLShowResponse.aspx", "PledgeRespCheck: ", "all success " + sResponse1);
+                            sPledgeResponse = JsonConvert.SerializeObject(dsPledgeNSDLResp.Tables[0]);
+                            ErrorLog.WriteLog("PledgeNSDLShowResponse.aspx", "PledgeRespCheck: ", "all success " + sPledgeResponse);
                         }
                     }
 
 
                     else
                     {
-                        sResponse1 = JsonConvert.SerializeObject(dsPledgeNSDLResp.Tables[0]);
+                        sPledgeResponse = JsonConvert.SerializeObject(dsPledgeNSDLResp.Tables[0]);
                         ErrorLog.WriteLog("PledgeNSDLShowResponse.aspx", "PledgeRespCheck: ", "request failure");
                     }
 
@@ -220,7 +220,7 @@ public class PledgeNSDLShowResponse : BasePageUI
 
 
 
-                    sResponse1 = string.Empty;
+                    sPledgeResponse = string.Empty;
                     ErrorLog.WriteLog("PledgeNSDLShowResponse.aspx", "Data not found: ", sBrokerOrderNo);
                 }
             }
@@ -230,7 +230,7 @@ public class PledgeNSDLShowResponse : BasePageUI
             ErrorLog.WriteLog("PledgeNSDLShowResponse.aspx", "checkNSDLResponse: ", ex.Message.ToString());
         }
 
-        return sResponse1;
+        return sPledgeResponse;
     }
 
     /// <summary>
