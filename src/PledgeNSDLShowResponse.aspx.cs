@@ -45,7 +45,7 @@ public class PledgeNSDLShowResponse : BasePageUI
     Dictionary<string, string> dcErrorCodes = (Dictionary<string, string>)HttpContext.Current.Cache["PledgeErrorCodes"];
 
 
-    #endregion Private Variablesst
+    #endregion Private Variables
 
     #region Page_Load
 
