@@ -108,7 +108,7 @@ public class PledgeNSDLShowResponse : BasePageUI
                                             sDesc = sDesc + " & " + dcErrorCodes[dtResp.Rows[i]["sISINPledgeErrorCd"].ToString()];
                                         }
 
-                                        if (sDesc == "" || sDesc == String.Empty)
+                                        if (sDesc == string.Empty)
                                         {
                                             sDesc = "Failure";
                                         }
@@ -137,10 +137,8 @@ public class PledgeNSDLShowResponse : BasePageUI
                     }
                     else if (strMsgCode == "PledgeRespCheck")
                     {
-                        string sBrokerOrderNo = "";
-                        int triesCount = 0;
-                        sBrokerOrderNo = Convert.ToString(nvc["BrokerOrderNo"]);
-                        triesCount = Convert.ToInt32(nvc["triesCount"]);
+                        string sBrokerOrderNo = Convert.ToString(nvc["BrokerOrderNo"]);
+                        int triesCount = Convert.ToInt32(nvc["triesCount"]);
                         sResponse = checkPledgeNSDLResponse(sBrokerOrderNo, triesCount);
                     }
 
@@ -245,7 +243,7 @@ public class PledgeNSDLShowResponse : BasePageUI
         {
             if (sResp.Length > 0)
             {
-                dt = (DataTable)JsonConvert.DeserializeObject(sResp.ToString(), (typeof(DataTable)));
+                dt = JsonConvert.DeserializeObject<DataTable>(sResp);
             }
         }
         catch (Exception ex)
